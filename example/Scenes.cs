@@ -74,7 +74,7 @@ public static partial class Scenes
         var truck = Obj(code, tag: "Player");
         var rb = Add<Rigidbody>(truck);
         rb.mass = 20;
-        Box<BoxCollider>("body", new Vector3(0, 0.35f, 0), new Vector3(0.8f, 0.3f, 1.4f), parent: truck.transform);
+        Box<BoxCollider>("truck", new Vector3(0, 0.35f, 0), new Vector3(0.8f, 0.3f, 1.4f), "Player", parent: truck.transform);
         var car = Add<carDriver>(truck);
         car.torque = 50; car.topSpeed = 10; car.brakeTrq = 20;
         car.powerCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
@@ -96,7 +96,7 @@ public static partial class Scenes
             var mesh = Obj("mesh" + name, truck.transform, new Vector3(x, 0, z));
             Add<MeshRenderer>(mesh);
             Add<wheelAnimate>(mesh).CCollider = wc;
-            car.wheels.Add(new wheelObject { wc = wc, steer = z > 0, power = true });
+            car.wheels.Add(new wheelObject { wc = wc, steer = z > 0, power = z < 0 });
         }
         var bar = Add<AR_bar>(truck);
         bar.WheelL = car.wheels[2].wc;

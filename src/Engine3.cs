@@ -121,7 +121,7 @@ public class carDriver:MonoBehaviour
 		} else {
 			// Throttle comes from the buttons and steering from tilt, with a ±0.1 dead zone. For
 			// example, tilt 0.45 at steer rate 2 gives 0.45 / 1.8 × 2 = 0.5.
-			if (DATA.gd.optControlType == 1) {
+			if (!GameControl.gc.debug && DATA.gd.optControlType == 1) {
 				//2 button control
 				yAxis = GameControl.gc.IFW - GameControl.gc.IBW;
 				if ((Input.acceleration.x > 0.1f) || (Input.acceleration.x < -0.1f)) {

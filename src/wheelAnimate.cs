@@ -28,7 +28,7 @@ public class wheelAnimate : MonoBehaviour {
 		
 		transform.rotation = CCollider.transform.rotation * Quaternion.Euler(Rotate,CCollider.steerAngle,0);
 		RaycastHit CWheelHit = new RaycastHit();
-		Vector3 CSpringStart = CCollider.transform.TransformPoint(CCollider.transform.position);
+		Vector3 CSpringStart = CCollider.transform.position;
 		if(Physics.Raycast(CSpringStart, -CCollider.transform.up, out CWheelHit, (CCollider.springLength + CCollider.radius))){
 			// Lifting the hit point by the radius puts the wheel's centre one radius above the
 			// ground.

@@ -9,7 +9,7 @@ public class WheelController : MonoBehaviour
         public Vector3 point;
         public Collider collider;
     }
-    public class Friction { public float forceCoefficient = 1; }
+    [System.Serializable] public class Friction { public float forceCoefficient = 1; }
     public enum FrictionPresets { TarmacDry }
 
     public float radius = 0.3f, tireRadius = 0.3f, springLength = 0.3f;

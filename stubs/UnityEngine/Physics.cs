@@ -32,7 +32,11 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
 
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
-        public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
+        {
+            AddForce(force);
+            if (!isKinematic) angularVelocity += Vector3.Cross(position - transform.TransformPoint(centerOfMass), force) / mass * Time.fixedDeltaTime;
+        }
         public void AddRelativeTorque(float x, float y, float z)
         {
             if (!isKinematic) angularVelocity += transform.rotation * new Vector3(x, y, z) / mass * Time.fixedDeltaTime;
