@@ -58,14 +58,97 @@ public static partial class Scenes
         Add<gameload>(Obj("gameload"));
     }
 
+    // ---- menu: MainMenu, its music, the panels (0 main, 1 modes, 2 stages of a location, 3 free roam,
+    // 4 classic stages, 5 options, 9 trucks; 6 to 8 unused) and a button for each menu action. Where a
+    // click also fills a panel's buttons (btnLocation0/1, btnClassic), the panel is shown first: the
+    // engine's GetComponentInChildren finds nothing in an inactive panel.
     static void Menu()
     {
-        var menu = Add<MainMenu>(Obj("MainMenu"));
-        Add<AudioSource>(menu.gameObject);
-        menu.uiPanels = new GameObject[10];
-        for (int i = 0; i < 10; i++) menu.uiPanels[i] = Obj("pnl" + i, menu.transform);
-        foreach (var b in new[] { "btnB1", "btnB2", "btnB3", "btnB4" })
-            typeof(MainMenu).GetField(b).SetValue(menu, Obj(b, menu.transform));
+        var m = Add<MainMenu>(Obj("MainMenu"));
+        var music = Add<AudioSource>(m.gameObject);
+        music.clip = Asset<AudioClip>("menuMusic");
+        music.loop = true;
+        m.btnLocked = Asset<Sprite>("btnLocked");
+        m.btnOpen = Asset<Sprite>("btnOpen");
+        m.carSpawnPoint = Obj("carSpawnPoint", null, new Vector3(0, 0.5f, 4)).transform;
+        var canvas = Obj("Canvas").transform;
+        var p = m.uiPanels = new GameObject[10];
+        for (int i = 0; i < 10; i++)
+        {
+            p[i] = Obj("pnl" + i, canvas, active: i == 0);
+            if (i > 0 && i < 9) Btn("btnBack", p[i].transform, () => m.setMenuPanel(-1));
+        }
+        Transform P(int i) => p[i].transform;
+        GameObject[] Levels(string name, int count, Transform panel, Action<int> click)
+        {
+            var list = new GameObject[count];
+            for (int n = 1; n <= count; n++)
+            {
+                int k = n;
+                var b = Btn(name + n, panel, () => click(k));
+                b.GetComponent<Image>().sprite = m.btnOpen;
+                Label("txt" + name.Substring(3) + n, b.transform).text = n.ToString();
+                list[n - 1] = b.gameObject;
+            }
+            return list;
+        }
+
+        Btn("btnPlay", P(0), () => m.setMenuPanel(1));
+        Btn("btnOptions", P(0), () => { m.prepareOptMenu(); m.setMenuPanel(5); });
+        Btn("btnExit", P(0), m.exitGame);
+
+        Btn("btnLocation0", P(1), () => { m.setMenuPanel(2); m.setLocationStages(0); });
+        Btn("btnLocation1", P(1), () => { m.setMenuPanel(2); m.setLocationStages(1); });
+        Btn("btnFreeRoam", P(1), () => m.setMenuPanel(3));
+        Btn("btnClassic", P(1), () => { m.setMenuPanel(4); m.prepareLvlMenu(); });
+
+        m.btnLevelN = Levels("btnLevelN", 7, P(2), m.selectLevelN);
+        Btn("btnFreeN1", P(3), () => m.selectLevelFree("freeroamN1"));
+        Btn("btnFreeN2", P(3), () => m.selectLevelFree("freeroamN2"));
+        Btn("btnFree1", P(3), () => m.loadFreeLvl("freeroam1"));
+        m.btnLevel = Levels("btnLevel", 15, P(4), m.loadStageLvl);
+
+        // options: a row a setting; the steering rows (optRRGroup) and their heading (rrElements) are
+        // for touch control only
+        Btn("btnMusic", P(5), m.setMusic);
+        m.txtMusic = Label("txtMusic", P(5));
+        Transform Row(string name, Action<int> set, out Text text, string textName = null)
+        {
+            var row = Obj("opt" + name, P(5)).transform;
+            Btn("btn" + name + "Prev", row, () => set(-1));
+            Btn("btn" + name + "Next", row, () => set(1));
+            text = Label(textName ?? "txt" + name, row);
+            return row;
+        }
+        Row("Control", m.setControlType, out m.txtControlType, "txtControlType");
+        m.rrElements = new[] { Label("lblSteering", P(5)).gameObject };
+        m.rrElements[0].GetComponent<Text>().text = "Steering buttons";
+        m.optRRGroup = new[]
+        {
+            Row("SteerPos", m.setSteerPos, out m.txtSteerPos).gameObject,
+            Row("SteerRate", m.setSteerRate, out m.txtSteerRate).gameObject,
+            Row("ReturnRate", m.setReturnRate, out m.txtReturnRate).gameObject,
+        };
+
+        Btn("btnCarPrev", P(9), () => m.carSpawn(-1));
+        Btn("btnCarNext", P(9), () => m.carSpawn(1));
+        Btn("btnGo", P(9), m.loadGame);
+        Btn("btnBack", P(9), () => { m.cleanCarMenu(); m.setMenuPanel(-1); });
+
+        // banners on the main panel and the advert panel: their clicks go to clickBanner, which opens nothing
+        GameObject Banner(string name, Transform parent, bool active = true)
+        {
+            var b = Btn(name, parent, () => m.clickBanner("")).gameObject;
+            b.activeSelf = active;
+            return b;
+        }
+        m.btnB1 = Banner("btnB1", P(0));
+        m.btnB2 = Banner("btnB2", P(0), false);
+        m.btnB3 = Banner("btnB3", P(0), false);
+        m.btnB4 = Banner("btnB4", P(0), false);
+        m.pnlAdvert = Obj("pnlAdvert", canvas, active: false);
+        m.btnAd1 = Banner("btnAd1", m.pnlAdvert.transform);
+        m.btnAd2 = Banner("btnAd2", m.pnlAdvert.transform);
     }
 
     // ---- the truck prefabs (carDriver) ----
