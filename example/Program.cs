@@ -110,6 +110,7 @@ public static class Program
     static string Format(object v) => v switch
     {
         null => "null",
+        Component c => c ? c.gameObject.name : "null",
         Object o => o ? o.name : "null",
         string s => "\"" + s + "\"",
         float f => f.ToString("0.###", inv),
