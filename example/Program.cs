@@ -41,7 +41,7 @@ public static class Program
                 for (int i = arg == null ? 1 : int.Parse(arg); i > 0 && !Engine.quit; i--) Engine.Frame();
                 break;
             case "click":
-                var btn = Active(arg)?.GetComponent<Button>();
+                var btn = GameObject.Find(arg)?.GetComponent<Button>();
                 if (btn == null) GUI.click = arg;
                 else if (btn.interactable) Guard(btn.onClick.Invoke);
                 break;
@@ -58,7 +58,9 @@ public static class Program
                 if (a[2] == "on") Input.buttons.Add(arg); else Input.buttons.Remove(arg);
                 break;
             case "tilt": Input.acceleration = new Vector3(F(arg), 0, 0); break;
-            case "touch": Input.touches = new[] { new Touch { position = new Vector2(F(arg), F(a[2])), phase = TouchPhase.Stationary } }; break;
+            case "touch": // touch X Y [X Y ...]: one finger a pair
+                Input.touches = Enumerable.Range(0, a.Length / 2).Select(i => new Touch { position = new Vector2(F(a[2 * i + 1]), F(a[2 * i + 2])), phase = TouchPhase.Stationary, fingerId = i }).ToArray();
+                break;
             case "untouch": Input.touches = new Touch[0]; break;
             case "trigger":
                 string message = "OnTrigger" + char.ToUpper(arg[0]) + arg.Substring(1);
@@ -71,7 +73,7 @@ public static class Program
                     Console.WriteLine("scene " + Engine.sceneName);
                     Console.WriteLine("objects: " + string.Join(", ", Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.name)));
                 }
-                else Show(Find(arg));
+                else Show(Find(string.Join(" ", a.Skip(1))));
                 break;
             case "set": Set(arg, string.Join(" ", a.Skip(2))); break;
             case "gui": foreach (var d in GUI.drawn) Console.WriteLine(d); break;
@@ -98,7 +100,7 @@ public static class Program
         Console.WriteLine($"{g.name} active={g.activeInHierarchy} tag={g.tag} position={g.transform.position} rotation={g.transform.eulerAngles}");
         foreach (var c in g.GetComponents<Component>().Where(c => !(c is Transform)))
         {
-            var members = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType.Assembly != typeof(Object).Assembly || f.DeclaringType == c.GetType())
+            var members = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType != typeof(Object) && f.DeclaringType != typeof(Component))
                 .Select(f => f.Name + "=" + Format(f.GetValue(c)))
                 .Concat(c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                     .Where(p => p.DeclaringType == c.GetType() && p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly == typeof(Object).Assembly)

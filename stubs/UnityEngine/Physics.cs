@@ -99,6 +99,7 @@ namespace UnityEngine
         public float asymptoteSlip { get; set; }
         public float asymptoteValue { get; set; }
         public float stiffness { get; set; }
+        public override string ToString() => "{stiffness=" + stiffness.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) + "}";
     }
 
     public class WheelCollider : Component
