@@ -66,6 +66,20 @@ public static partial class Scenes
         for (int i = 0; i < 10; i++) menu.uiPanels[i] = Obj("pnl" + i, menu.transform);
         foreach (var b in new[] { "btnB1", "btnB2", "btnB3", "btnB4" })
             typeof(MainMenu).GetField(b).SetValue(menu, Obj(b, menu.transform));
+        // Only the buttons that reach the stages, wired as issue 4 says (the menu's own issue builds them all).
+        var p = menu.uiPanels;
+        Btn("btnPlay", p[0].transform, () => menu.setMenuPanel(1));
+        Btn("btnClassic", p[1].transform, () => { menu.setMenuPanel(4); menu.prepareLvlMenu(); });
+        Btn("btnFreeRoam", p[1].transform, () => menu.setMenuPanel(3));
+        Btn("btnFree1", p[3].transform, () => menu.loadFreeLvl("freeroam1"));
+        menu.btnLocked = Asset<Sprite>("btnLocked");
+        menu.btnLevel = new GameObject[15];
+        for (int i = 0; i < 15; i++)
+        {
+            int n = i + 1;
+            menu.btnLevel[i] = Btn("btnLevel" + n, p[4].transform, () => menu.loadStageLvl(n)).gameObject;
+            Label("Text", menu.btnLevel[i].transform).text = n.ToString();
+        }
     }
 
     // ---- the truck prefabs (carDriver) ----
