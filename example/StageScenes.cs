@@ -17,7 +17,7 @@ public static partial class Scenes
     }
 
     // level1..level15 and freeroam1 share one course: the start, two reset points, the pickups, a
-    // FAIL box, a FAILR box under it and the Finish (pushed by the ball on the soccer stage).
+    // FAIL box, a FAILR box under it and, but in free roam, the Finish (for the ball on level15).
     static void Stage(int level, string levelType)
     {
         var mc = Add<MainControl>(Obj("GENERAL"));
