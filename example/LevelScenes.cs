@@ -5,8 +5,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    static GameObject cargo;
+
     static void RegisterLevels()
     {
+        cargo = Engine.Prefab("cargo", Cargo);
         for (int i = 1; i <= 7; i++) { int n = i; Engine.scenes["levelN" + n] = () => Level(1, n); }
         Engine.scenes["levelNa1"] = () => Level(2, 1);
         Engine.scenes["freeroamN1"] = () => Level(0, 1);
@@ -86,7 +89,7 @@ public static partial class Scenes
         {
             var loader = Add<loadSpawn>(Box<BoxCollider>("loader", new Vector3(0, 1.5f, 10), new Vector3(4, 2, 4), trigger: true).gameObject);
             loader.sp = Obj("sp", loader.transform, new Vector3(0, 2, 0)).transform;
-            loader.load = new[] { Engine.Prefab("cargo", Cargo).transform };
+            loader.load = new[] { cargo.transform };
             Box<BoxCollider>("deliveryZone", new Vector3(10, 1.5f, 25), new Vector3(4, 2, 4), "deliveryZone", true);
         }
 
