@@ -163,22 +163,20 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>();
-            var made = new List<GameObject>();
-            GameObject copy = CopyTree(source.transform, null, map, made).gameObject;
+            GameObject copy = CopyTree(source.transform, null, map).gameObject;
             copy.name = source.name + "(Clone)";
             foreach (var c in map.Values.OfType<Component>().ToList()) RemapFields(c, map);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            if (!building) foreach (var g in made) if (g.activeInHierarchy) foreach (var c in g.components.ToList()) Awake(c);
+            if (copy.activeInHierarchy) AwakeAll(copy);
             return original is GameObject ? (T)(object)copy : (T)map[original];
         }
 
-        static Transform CopyTree(Transform t, Transform parent, Dictionary<object, object> map, List<GameObject> made)
+        static Transform CopyTree(Transform t, Transform parent, Dictionary<object, object> map)
         {
             var src = t.gameObject;
             var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, activeSelf = src.activeSelf };
             g.components.Clear();
-            made.Add(g);
             map[src] = g;
             foreach (var c in src.components)
             {
@@ -191,7 +189,7 @@ namespace UnityEngine
             }
             g.transform.parentT = parent;
             parent?.children.Add(g.transform);
-            foreach (var child in t.children) CopyTree(child, g.transform, map, made);
+            foreach (var child in t.children) CopyTree(child, g.transform, map);
             return g.transform;
         }
 
