@@ -143,8 +143,9 @@ public class LevelTests
     public void FlipInFreeRoamElseResetToLastWaypoint()
     {
         string o = Level("freeroamN1", "click btnFlip", ShowT, "click btnStart", "set " + Truck + ".Transform.eulerAngles (0,90,40)",
-            "click btnFlip", "frames 24", ShowT, "frames 1", ShowT);
-        Has(o, Truck + " active=True tag=Player position=(0, 1, 0)", "position=(0, 2.5, 0) rotation=(0, 90, 0)\n  Rigidbody: velocity=(0, 0, 0)",
+            "click btnFlip", "show wheelFL", "frames 24", ShowT, "frames 1", ShowT);
+        Has(o, Truck + " active=True tag=Player position=(0, 1, 0)", "wheelFL active=True tag=Untagged position=(0.7, 2.5, 0.5) rotation=(0, 90, 0)",
+            "position=(0, 2.5, 0) rotation=(0, 90, 0)\n  Rigidbody: velocity=(0, 0, 0)",
             "velocity=(0, -0.01, 0)");
         Assert.DoesNotContain("[AdsManager2]", o);
 

@@ -74,7 +74,7 @@ namespace UnityEngine
             }
         }
         static float Wrap(float a) { a = (float)Math.Round(a % 360, 3); if (a < 0) a += 360; return a >= 360 || a == 0 ? 0 : a; }
-        static Quaternion Normalize(Quaternion q)
+        internal static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return m < 1e-9f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);

@@ -135,7 +135,8 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion localRot = Quaternion.identity;
+        public Quaternion localRotation { get => localRot; set => localRot = Quaternion.Normalize(value); }
         public Vector3 localScale = Vector3.one;
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
