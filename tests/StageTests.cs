@@ -96,7 +96,7 @@ public class StageTests
     [Fact]
     public void EscapePauses()
     {
-        string o = Playing("frames 10", "key Escape", "frames 5", "gui", "show GENERAL", "show car", "click playBtn", "frames 1", "show car",
+        string o = Playing("click playBtn", "frames 10", "key Escape", "frames 5", "gui", "show GENERAL", "show car", "click playBtn", "frames 1", "show car",
             "key Escape", "frames 1", "click closeBtn", "frames 3", "show");
         InOrder(o, "Box 游戏暂停", "gameTime=0.192 ", "isPlaying=False", "isPlaying=True", "scene menu");
     }

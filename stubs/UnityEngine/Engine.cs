@@ -85,6 +85,7 @@ namespace UnityEngine
             Each("LateUpdate");
             GUI.drawn.Clear();
             Each("OnGUI");
+            GUI.click = null;
             foreach (var o in pendingDestroy.ToList()) Kill(o);
             pendingDestroy.Clear();
             objects.RemoveAll(g => g.destroyed);

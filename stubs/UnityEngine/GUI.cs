@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIStyle). Nothing is drawn:
 // each OnGUI pass records its labels, boxes and buttons for the host to print, and a button
-// returns true in the pass after the host clicks the name it shows.
+// returns true in the pass after the host clicks the name it shows; a click no button takes lapses.
 using System.Collections.Generic;
 
 namespace UnityEngine
