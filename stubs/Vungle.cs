@@ -1,5 +1,6 @@
 // Stand-in for the Vungle ad service: logs each call that loads or plays an ad and raises its events;
-// a placement becomes playable after loadAd and stops being so after playAd. It pays and rewards nothing.
+// init reports back at the first loadAd, as the SDK does later; a placement becomes playable after
+// loadAd and stops being so after playAd. It pays and rewards nothing.
 using System;
 using UnityEngine;
 
@@ -20,12 +21,18 @@ public static class Vungle
     public static void init(string appId, string[] placements)
     {
         Debug.Log("[Vungle] init " + appId);
-        onInitializeEvent?.Invoke();
-        onLogEvent?.Invoke("initialized with " + placements.Length + " placement(s)");
+        initLog = "initialized with " + placements.Length + " placement(s)";
     }
+    static string initLog;
     public static void loadAd(string placementId)
     {
         Debug.Log("[Vungle] loadAd " + placementId);
+        if (initLog != null)
+        {
+            onInitializeEvent?.Invoke();
+            onLogEvent?.Invoke(initLog);
+            initLog = null;
+        }
         adPlayableEvent?.Invoke(placementId, true);
     }
     public static void playAd(string placementId)
