@@ -8,6 +8,7 @@ public class Host
 {
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "rc-tests-" + Guid.NewGuid().ToString("N"));
     public string SaveDir => Path.Combine(Dir, "save");
+    public string Prefs => File.ReadAllText(Path.Combine(SaveDir, "playerprefs.txt"));
 
     public Host() { Directory.CreateDirectory(Dir); }
 

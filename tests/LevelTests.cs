@@ -16,7 +16,6 @@ public class LevelTests
     static string W(object rpm, object motor, object brake) => FormattableString.Invariant($"rpm={rpm} motorTorque={motor} brakeTorque={brake} ");
     static string Enter(string a) => "trigger enter " + a + " truck";
     static string Wp(int n, bool on) => $"num={n} visual=visual flag=flag pointer=pointer isActive={on}";
-    static string Prefs(Host h) => File.ReadAllText(Path.Combine(h.SaveDir, "playerprefs.txt"));
     static string Level(string args, params string[] c) => new Host().Run(args, ["frames 1", .. c]);
     // from gameload through the menu to level 1's truck panel, where `set` may change DATA before btnGo
     static string Menu(Host h, string args, string[] set, params string[] c)
@@ -125,7 +124,7 @@ public class LevelTests
         Has(o, "FINISH=True", "lastLvlN=[1, 0]", "motorTorque=0 brakeTorque=20 steerAngle=0", "text=\"0:01.0\"", "pnlFinish, txtFinish, btnReplay, btnNextLvl, btnQuit",
             "text=\"新阶段记录\"", "scene levelN1", "scene levelN2", "level=2", "currLevel=2", "scene menu");
         Assert.Equal(2, Count(o, "txtFinish" + At + "(0, 0, 0)\n  Text: text=\"\""));
-        Assert.Contains("lvlTimeN01\t0.4", Prefs(h));
+        Assert.Contains("lvlTimeN01\t0.4", h.Prefs);
     }
 
     [Fact]

@@ -18,7 +18,6 @@ public class StageTests
         File.WriteAllText(Path.Combine(Directory.CreateDirectory(host.SaveDir).FullName, "playerprefs.txt"), prefs);
         return host;
     }
-    static string Prefs(Host host) => File.ReadAllText(Path.Combine(host.SaveDir, "playerprefs.txt"));
     // Each part is printed after the one before.
     static void InOrder(string output, params string[] parts)
     {
@@ -107,7 +106,7 @@ public class StageTests
         var host = Saved("lastLvl\t2\n");
         string o = Stage(host, "btnLevel3", "click playBtn", "frames 11", "trigger enter Finish car", "frames 1", "gui", "show wfl", "click nextBtn", "frames 3", "show");
         InOrder(o, "Box New stage record\nButton replayBtn\nButton nextBtn\nButton closeBtn", "motorTorque=0 ", "scene level4");
-        InOrder(Prefs(host), "lastLvl\t3", "lvlTime3\t0.19", "timeL3\t0.19");
+        InOrder(host.Prefs, "lastLvl\t3", "lvlTime3\t0.19", "timeL3\t0.19");
         Assert.Contains("scene level4", Stage(host, "btnLevel4", "show"));
     }
 
@@ -118,7 +117,7 @@ public class StageTests
         string o = Stage(host, "btnLevel3", "click playBtn", "frames 1", "set GENERAL.MainControl.gameTime 50", "trigger enter Finish car", "frames 1", "gui",
             "click replayBtn", "frames 3", "show", "click playBtn", "frames 1", "set GENERAL.MainControl.gameTime 70", "trigger enter Finish car", "frames 1", "gui");
         InOrder(o, "Box New stage record", "scene level3", "Box Stage complete, good job");
-        InOrder(Prefs(host), "lastLvl\t5", "lvlTime3\t50", "timeL3\t50");
+        InOrder(host.Prefs, "lastLvl\t5", "lvlTime3\t50", "timeL3\t50");
     }
 
     [Fact]
