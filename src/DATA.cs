@@ -105,16 +105,19 @@ public class DATA : MonoBehaviour {
                               			+ Path.DirectorySeparatorChar + "plrData.dat");
 		PlayerSave data = new PlayerSave();
 		data.lastLvlN = lastLvlN;
-		BinaryWriter bw = new BinaryWriter(file);
-		if (data.lastLvlN == null) {
-			bw.Write(-1);
-		} else {
-			bw.Write(data.lastLvlN.Length);
-			foreach (int n in data.lastLvlN)
-				bw.Write(n);
+		try {
+			BinaryWriter bw = new BinaryWriter(file);
+			if (data.lastLvlN == null) {
+				bw.Write(-1);
+			} else {
+				bw.Write(data.lastLvlN.Length);
+				foreach (int n in data.lastLvlN)
+					bw.Write(n);
+			}
+			bw.Flush();
+		} finally {
+			file.Close();
 		}
-		bw.Flush();
-		file.Close();
 	}
 	
 	public void load()
@@ -137,7 +140,9 @@ public class DATA : MonoBehaviour {
 				}
 			} catch(IOException e) {
 				Console.WriteLine("Failed to deserialize. Reason: " + e.Message);
-				throw;
+				// A damaged save starts over with no progress, so Start still loads the options.
+				data = new PlayerSave();
+				data.lastLvlN = new int[2];
 			} finally {
 				file.Close();
 			}
