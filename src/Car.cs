@@ -202,7 +202,7 @@ public class Car : MonoBehaviour {
 				if(wfl.steerAngle < 21)
 				{
 				wfl.steerAngle = wfl.steerAngle + DATA.gd.optSteerRate;
-				wfr.steerAngle = wfl.steerAngle + DATA.gd.optSteerRate;
+				wfr.steerAngle = wfl.steerAngle;
 				}
 			}
 			else if(Input.GetAxis ("Horizontal") == -1 || (!TR && TL))
@@ -210,7 +210,7 @@ public class Car : MonoBehaviour {
 				if(wfl.steerAngle > -21)
 				{
 				wfl.steerAngle = wfl.steerAngle - DATA.gd.optSteerRate;
-				wfr.steerAngle = wfl.steerAngle - DATA.gd.optSteerRate;
+				wfr.steerAngle = wfl.steerAngle;
 				}
 			}
 			else if(Input.GetAxis ("Horizontal") == 0 || (!TR && !TL))
@@ -223,12 +223,12 @@ public class Car : MonoBehaviour {
 				else if(wfl.steerAngle > 0)
 				{
 				wfl.steerAngle = wfl.steerAngle - DATA.gd.optSteerReturn;
- 				wfr.steerAngle = wfl.steerAngle - DATA.gd.optSteerReturn;
+ 				wfr.steerAngle = wfl.steerAngle;
 				}
 				else if(wfl.steerAngle < 0)
 				{
 				wfl.steerAngle = wfl.steerAngle + DATA.gd.optSteerReturn;
-				wfr.steerAngle = wfl.steerAngle + DATA.gd.optSteerReturn;
+				wfr.steerAngle = wfl.steerAngle;
 				}
 			}
 		}
@@ -242,13 +242,15 @@ public class Car : MonoBehaviour {
        		}
        		else if(Input.acceleration.x > 0.1f || Input.acceleration.x < -0.1f)
 			{
-				if(((Input.acceleration.x*DATA.gd.optSteerRate)*25f) > 21f)
+				if(((Input.acceleration.x*DATA.gd.optSteerRate)*16f) > 21f)
 				{
 					wfl.steerAngle = 21f;
+					wfr.steerAngle = 21f;
 				}
-				else if(((Input.acceleration.x*DATA.gd.optSteerRate)*25f) < -21f)
+				else if(((Input.acceleration.x*DATA.gd.optSteerRate)*16f) < -21f)
 				{
 					wfl.steerAngle = -21f;
+					wfr.steerAngle = -21f;
 				}
 				else
 				{
@@ -296,7 +298,7 @@ public class Car : MonoBehaviour {
         	transform.position = resetPoint[resetCnt].transform.position;
         	transform.rotation = resetPoint[resetCnt].transform.rotation;
         }
-        if(Input.GetButton("Jump"))
+        if(Input.GetButton("Jump") && !audio.isPlaying)
         {
         	audioUnPause();
         }
@@ -437,10 +439,10 @@ public class Car : MonoBehaviour {
 				yield return null;
 			}
 			isBoosting = true;
-			torque = 45;
+			torque = onIce ? 450 : 45;
 			maxSpeed = 25;
 			yield return new WaitForSeconds(2);
-			torque = 30;
+			torque = onIce ? 300 : 30;
 			maxSpeed = 20;
 			isBoosting = false;
 		}

@@ -52,7 +52,7 @@ public class StageTests
             "axis Brake 0", "axis Horizontal 1", "frames 3", "show wfl", "show wfr", "axis Horizontal 0", "frames 1", "show wfl");
         InOrder(o, "motorTorque=30 brakeTorque=0 ", "motorTorque=0 brakeTorque=0 ", "motorTorque=-30 brakeTorque=0 ",
             "brakeTorque=50 ", "brakesOn=True", "volume=0.3 pitch=0.713", "haloL active=True", "material=matOn",
-            "steerAngle=6 ", "wfr", "steerAngle=8 ", "steerAngle=4 ");
+            "steerAngle=6 ", "wfr", "steerAngle=6 ", "steerAngle=4 ");
     }
 
     [Fact]
@@ -71,9 +71,9 @@ public class StageTests
     {
         var host = Saved("optSteerRate\t2\noptControlType\t1\noptSteerPos\t2\n");
         string o = Stage(host, "btnLevel1", "click playBtn", "frames 1", "show GUIup", "show GUIleft", "tilt 0.3", "frames 1", "show wfl", "show wfr",
-            "tilt 1", "frames 1", "show wfl", "tilt 0.05", "touch 50 50", "frames 1", "show wfl", "show car");
+            "tilt 0.6", "frames 1", "show wfr", "tilt 1", "frames 1", "show wfl", "show wfr", "tilt 0.05", "touch 50 50", "frames 1", "show wfl", "show car");
         InOrder(o, "(x:1104, y:192,", "(x:16, y:16, width:160, height:160) enabled=False",
-            "steerAngle=9.6 ", "steerAngle=9.6 ", "steerAngle=21 ", "steerAngle=0 ", "TL=False");
+            "steerAngle=9.6 ", "steerAngle=9.6 ", "steerAngle=19.2 ", "steerAngle=21 ", "steerAngle=21 ", "steerAngle=0 ", "TL=False");
     }
 
     [Fact]
@@ -167,8 +167,9 @@ public class StageTests
     public void BoostLastsTwoSecondsAfterTheOneRunning()
     {
         string o = Playing("trigger enter car puBoost", "frames 130", "show car", "trigger enter car pdBoost", "trigger enter car pdBoost",
-            "frames 130", "show car", "frames 130", "show car");
-        InOrder(o, "torque=30 maxSpeed=20", "torque=45 maxSpeed=25", "torque=30 maxSpeed=20");
+            "frames 130", "show car", "frames 130", "show car", "set car.Car.onIce true", "set car.Car.torque 300", "trigger enter car pdBoost",
+            "frames 1", "show car", "frames 130", "show car");
+        InOrder(o, "torque=30 maxSpeed=20", "torque=45 maxSpeed=25", "torque=30 maxSpeed=20", "torque=450 maxSpeed=25", "torque=300 maxSpeed=20");
     }
 
     [Fact]
