@@ -127,7 +127,7 @@ public class GameControl : MonoBehaviour {
 			pause();
 		}
 		
-		if (lvlType == 1) countTime();
+		if (lvlType != 0) countTime();
 	}
 	
 	public void setPower() {
@@ -253,6 +253,8 @@ public class GameControl : MonoBehaviour {
             this.seconds = this.gameTime % 60f;
             // Rounds to tenths. For example, 75.46 s gives minutes 1 and seconds 15.5.
             this.seconds = Mathf.Round(this.seconds * 10f) / 10f;
+            // 59.97 s rounds up to a whole minute, 1:00.0.
+            if (this.seconds >= 60f) { this.seconds -= 60f; this.minutes += 1; }
             this.secondsDisp = this.seconds.ToString();
 
             // Padding and the forced decimal make 65 s display as 1:05.0 rather than 1:5.

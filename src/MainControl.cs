@@ -90,6 +90,7 @@ public class MainControl : MonoBehaviour {
 			minutes = (int) gameTime / 60;
 			seconds = gameTime % 60;
 			seconds = Mathf.Round(seconds*10)/10;
+			if(seconds >= 60){ seconds -= 60; minutes++; }
 			secondsDisp = seconds.ToString();
 			if(seconds < 10) secondsDisp = "0"+secondsDisp;
 			if(seconds%1 == 0) secondsDisp = secondsDisp+".0";

@@ -167,9 +167,9 @@ public class LevelTests
     {
         const string Stay = "trigger stay loader truck";
         string o = Level("levelNa1", "click btnStart", Stay, "frames 1", Stay, "frames 49", Stay, "frames 1", "show", "collide cargo(Clone) ground1", "frames 149", "show", "frames 1", "show",
-            "trigger enter cargo(Clone) deliveryZone", "frames 49", "show", "frames 1", "show");
+            "trigger enter cargo(Clone) deliveryZone", "frames 49", "show", "frames 1", "show", "show txtTime");
         Assert.Equal([2, 2, 1, 1, 0], o.Split('\n').Where(l => l.StartsWith("objects:")).Select(l => Count(l, "cargo(Clone)")));
-        Assert.Contains("cargo delivered", o);
+        Has(o, "cargo delivered", "text=\"0:05.0\"");
     }
 
     [Fact]
