@@ -10,7 +10,7 @@ public class AR_bar : MonoBehaviour {
 		RB = gameObject.GetComponent<Rigidbody>();
 	}
 	
-	void Update () {
+	void FixedUpdate () {
 		speedCalc();
 		
 		WheelController.WheelHit hit;

@@ -31,20 +31,20 @@ public class CameraSensor : MonoBehaviour {
 	void FixedUpdate () {
 		if(camScript.height < targetHeight)
 		{
-			camScript.height = camScript.height + 0.01f;
+			camScript.height = Mathf.Min(camScript.height + 0.01f, targetHeight);
 		}
 		else if(camScript.height > targetHeight)
 		{
-			camScript.height = camScript.height - 0.01f;
+			camScript.height = Mathf.Max(camScript.height - 0.01f, targetHeight);
 		}
 
 		if(camScript.distance < targetDistance)
 		{
-			camScript.distance = camScript.distance + 0.01f;
+			camScript.distance = Mathf.Min(camScript.distance + 0.01f, targetDistance);
 		}
 		else if(camScript.distance > targetDistance)
 		{
-			camScript.distance = camScript.distance - 0.01f;
+			camScript.distance = Mathf.Max(camScript.distance - 0.01f, targetDistance);
 		}
 	}
 }
