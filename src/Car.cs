@@ -439,10 +439,11 @@ public class Car : MonoBehaviour {
 				yield return null;
 			}
 			isBoosting = true;
-			torque = onIce ? 450 : 45;
+			int baseTorque = torque;
+			torque = baseTorque * 3 / 2;
 			maxSpeed = 25;
 			yield return new WaitForSeconds(2);
-			torque = onIce ? 300 : 30;
+			torque = baseTorque;
 			maxSpeed = 20;
 			isBoosting = false;
 		}
