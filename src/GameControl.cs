@@ -54,7 +54,7 @@ public class GameControl : MonoBehaviour {
 		gc = this; //THIS script
 		START = true;
 		
-		if (debug == false) this.level = DATA.gd.currLevel;
+		if (debug == false) level = DATA.gd.currLevel;
 		
 		GameObject clone;
 		//testing mode
@@ -246,27 +246,27 @@ public class GameControl : MonoBehaviour {
 
     private void countTime()
     {
-        if (this.START == false && this.PAUSE == false && this.FINISH == false)
+        if (START == false && PAUSE == false && FINISH == false)
         {
-            this.gameTime += Time.deltaTime * 1f;
-            this.minutes = (int)this.gameTime / 60;
-            this.seconds = this.gameTime % 60f;
+            gameTime += Time.deltaTime;
+            minutes = (int)gameTime / 60;
+            seconds = gameTime % 60f;
             // Rounds to tenths. For example, 75.46 s gives minutes 1 and seconds 15.5.
-            this.seconds = Mathf.Round(this.seconds * 10f) / 10f;
+            seconds = Mathf.Round(seconds * 10f) / 10f;
             // 59.97 s rounds up to a whole minute, 1:00.0.
-            if (this.seconds >= 60f) { this.seconds -= 60f; this.minutes += 1; }
-            this.secondsDisp = this.seconds.ToString();
+            if (seconds >= 60f) { seconds -= 60f; minutes += 1; }
+            secondsDisp = seconds.ToString();
 
             // Padding and the forced decimal make 65 s display as 1:05.0 rather than 1:5.
-            if (this.seconds < 10f)
+            if (seconds < 10f)
             {
-                this.secondsDisp = "0" + this.secondsDisp;
+                secondsDisp = "0" + secondsDisp;
             }
-            if (this.seconds % 1.0 == 0.0)
+            if (seconds % 1.0 == 0.0)
             {
-                this.secondsDisp += ".0";
+                secondsDisp += ".0";
             }
-            this.txtTime.text = this.minutes.ToString() + ":" + this.secondsDisp;
+            txtTime.text = minutes.ToString() + ":" + secondsDisp;
         }
     }
 }
