@@ -21,9 +21,7 @@ public class FPSDisplay : MonoBehaviour {
 	
 	void OnGUI(){
 		
-		Rect rect2 = new Rect(10, 10, 100, 20);
-        UnityEngine.Vector3 test = Input.acceleration;
-        GUI.Label(rect2, test.x.ToString());
+		GUI.Label(new Rect(10, 10, 100, 20), Input.acceleration.x.ToString());
 	}
 	
 }
