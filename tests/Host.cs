@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 public class Host
 {
@@ -11,6 +12,9 @@ public class Host
     public string Prefs => File.ReadAllText(Path.Combine(SaveDir, "playerprefs.txt"));
 
     public Host() { Directory.CreateDirectory(Dir); }
+
+    /// <summary>Asserts that the output holds each part.</summary>
+    public static void Has(string o, params string[] parts) { foreach (var p in parts) Assert.Contains(p, o); }
 
     /// <summary>Starts the game with the given arguments, types each command, and returns what it printed.</summary>
     public string Run(string args, params string[] commands)

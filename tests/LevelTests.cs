@@ -4,11 +4,11 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 public class LevelTests
 {
     const string Truck = "RW1_1-5(Clone)", ShowT = "show " + Truck, At = " active=True tag=Untagged position=(0, 0, 0) rotation=";
-    static void Has(string o, params string[] parts) { foreach (var p in parts) Assert.Contains(p, o); }
     static int Count(string o, string part) => o.Split(part).Length - 1;
     static string Objects(string o) => o.Split('\n').Last(l => l.StartsWith("objects:"));
     static string Move(string to) => "set " + Truck + ".Transform.position " + to;
